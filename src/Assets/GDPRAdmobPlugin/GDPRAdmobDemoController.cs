@@ -15,6 +15,8 @@ public class GDPRAdmobDemoController : MonoBehaviour
 
 	public void HidePrevPanel()
 	{
+		//hiding changes no panel that is shown
+		int shownPanel = currentPanel;
 		if (prevPanel == 1)
 		{
 			ShowHideGDPRFirstPanel(false);
@@ -28,6 +30,25 @@ public class GDPRAdmobDemoController : MonoBehaviour
 		else if (prevPanel == 4)
 		{
 			ShowHideAskNoRelevantPanel(false);
+		}
+		currentPanel = shownPanel;
+	}
+
+	//hide the shown panel and show the next one
+	public void nextPage()
+	{
+		if (currentPanel == 1)
+		{
+			ShowHideGDPRFirstPanel(false);
+			ShowHideCustomConsentPanel(true);
+		}else if (currentPanel == 2)
+		{
+			ShowHideCustomConsentPanel(false);
+			ShowHideAdproviderDetailsPanel(true);
+		}else if (currentPanel == 3)
+		{
+			ShowHideAdproviderDetailsPanel(false);
+			ShowHideAskNoRelevantPanel(true);
 		}
 	}
 

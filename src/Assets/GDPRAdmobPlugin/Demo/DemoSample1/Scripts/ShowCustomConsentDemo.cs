@@ -11,7 +11,7 @@ public class ShowCustomConsentDemo : MonoBehaviour
     private GDPRAdmobPlugin gdprAdmobPlugin;
     private AUP.Dispatcher dispatcher;
 
-    public DemoController demoController;
+    public GDPRAdmobDemoController demoController;
 
     private void Awake()
     {
