@@ -98,6 +98,18 @@ public class ConsentAtLaunchTests : SceneTest
         Assert.Equal(adsAndHome, Output.Contains(Home));
     }
 
+    [Fact]
+    public void FailedConsentInfoUpdateRequestsBannerAndLoadsHome()
+    {
+        Launch("1234567890", "https://example.com/privacy", false, "1\n");
+
+        Assert.Contains("OnFailedToUpdateConsentInfo", Output);
+        Assert.DoesNotContain("OnConsentFormOpened", Output);
+        Assert.Contains(NonPersonalizedBanner, Output);
+        Assert.Contains(Home, Output);
+        Assert.Equal(0, GDPRAdmobDemo.GDPRConsentSet); // asked again at the next launch
+    }
+
     [Theory]
     [InlineData(5, 2)]
     [InlineData(-3, 0)]

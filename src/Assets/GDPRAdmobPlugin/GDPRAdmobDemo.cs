@@ -236,6 +236,10 @@ public class GDPRAdmobDemo : MonoBehaviour
         {
             Debug.Log(TAG + " OnFailedToUpdateConsentInfo");
             Debug.Log(" error: " + error);
+
+			AdBanner.current.RequestAds ();
+
+			LoadNextLevel ();
         });
     }
 
