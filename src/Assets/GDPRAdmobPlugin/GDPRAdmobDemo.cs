@@ -123,13 +123,13 @@ public class GDPRAdmobDemo : MonoBehaviour
     //set your consent status from your rdit event
     public void SetConsentStatus(int consentStatus)
     {
-        if (consentStatus > 0x2)
+        if (consentStatus > 2)
         {
-            consentStatus = 0x2;
+            consentStatus = 2;
         }
-        if (consentStatus < 0x0)
+        if (consentStatus < 0)
         {
-            consentStatus = 0x0;
+            consentStatus = 0;
         }
         Debug.Log(TAG + "SetConsentStatus consentStatus: " + consentStatus);
         if (gdprAdmobPlugin != null)
